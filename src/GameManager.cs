@@ -678,11 +678,11 @@ public class GameManager : MonoBehaviour {
 					answer.GetComponent<AnswerModel>().text = word.Replace(" ", string.Empty).ToCharArray()[rnd].ToString();
 					answer.GetComponent<AnswerModel>().updateState();
 					answer.GetComponent<Image>().color = Color.clear;
-					// Locks the first tile carrying the revealed letter so it cannot be placed
-					// again.
+					// Locks the first tile carrying the revealed letter that is not already placed or
+					// removed, so it cannot be placed again.
 					for (int i = 0; i < 14; i++) {
 						GameObject letter = findLetterByPos(i);
-						if (letter.GetComponent<LetterModel>().letter.ToUpper() == word.Replace(" ", string.Empty).ToCharArray()[rnd].ToString().ToUpper()) {
+						if (!letter.GetComponent<LetterModel>().lockedItem.activeInHierarchy && letter.GetComponent<LetterModel>().letter.ToUpper() == word.Replace(" ", string.Empty).ToCharArray()[rnd].ToString().ToUpper()) {
 							letter.GetComponent<LetterModel>().lockedItem.SetActive(true);
 							letter.GetComponent<LetterModel>().item.SetActive(false);
 							break;
