@@ -141,8 +141,8 @@ namespace UnityEngine {
 	/// then Advance to run frames; nothing waits in real time except a WWW request.
 	/// </summary>
 	public static class Engine {
-		public const float Step = 0.02f;
-		public static double time;
+		const float Step = 0.02f;
+		static double time;
 		public static readonly List<GameObject> roots = new List<GameObject> ();
 		internal static readonly List<Routine> routines = new List<Routine> ();
 		static readonly List<Tween> tweens = new List<Tween> ();
@@ -183,7 +183,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Every object of the scene, in hierarchy order.</summary>
-		public static IEnumerable<GameObject> all () => roots.ToArray ().SelectMany (tree);
+		internal static IEnumerable<GameObject> all () => roots.ToArray ().SelectMany (tree);
 
 		public static IEnumerable<GameObject> tree (GameObject g) =>
 			new[] { g }.Concat (g.transform.children.ToArray ().SelectMany (c => tree (c.gameObject)));

@@ -60,14 +60,9 @@ namespace UnityEngine {
 		public static implicit operator Color (Color32 c) => new Color (c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 	}
 
+	// Nothing reads a rect here: a sprite is its whole texture.
 	public struct Rect {
-		public float x, y, width, height;
-
 		public Rect (float x, float y, float width, float height) {
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
 		}
 	}
 
