@@ -48,16 +48,13 @@ namespace UnityEngine {
 	}
 
 	public struct Color32 {
-		public byte r, g, b, a;
+		readonly Color color;
 
 		public Color32 (byte r, byte g, byte b, byte a) {
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
+			color = new Color (r / 255f, g / 255f, b / 255f, a / 255f);
 		}
 
-		public static implicit operator Color (Color32 c) => new Color (c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+		public static implicit operator Color (Color32 c) => c.color;
 	}
 
 	// Nothing reads a rect here: a sprite is its whole texture.
