@@ -35,7 +35,7 @@ public class AdsManager : MonoBehaviour
 
     /// <summary>
     /// Checks every half second until a rewarded video is ready, then posts OnVideoUpdated once and
-    /// ends.
+    /// ends. It restarts by name, so that stopVideoChecking stops it.
     /// </summary>
     IEnumerator checkingAds()
     {
@@ -47,7 +47,7 @@ public class AdsManager : MonoBehaviour
         else
         {
             yield return new WaitForSeconds(0.5f);
-            StartCoroutine(checkingAds());
+            StartCoroutine("checkingAds");
         }
     }
     public void prepareInterstitial()

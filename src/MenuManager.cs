@@ -154,6 +154,7 @@ public class MenuManager : MonoBehaviour {
                 PlayerPrefs.Save();
             }
         }
+        www.Dispose();
     }
 
     public void reviewUs() {

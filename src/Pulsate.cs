@@ -38,8 +38,9 @@ public class Pulsate : MonoBehaviour {
 
         yield return new WaitForSeconds(time);
         
-        // One cycle lasts twice time, 0.4 s at the default.
-        StartCoroutine(endless());
+        // One cycle lasts twice time, 0.4 s at the default. It restarts by name, so that
+        // playAnimEndless stops it.
+        StartCoroutine("endless");
 
     }
 

@@ -51,7 +51,8 @@ namespace UnityEngine.Advertisements {
 	}
 
 	public static class Advertisement {
-		static bool initialized;
+		// A test may clear it, so that no video is ready.
+		public static bool initialized;
 
 		public static bool isSupported => true;
 

@@ -1,5 +1,6 @@
 using Soomla.Store;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class CoinTests : Player {
@@ -12,6 +13,12 @@ public class CoinTests : Player {
 		Assert.Contains ("Coins \"175\"", screen);
 		Assert.DoesNotContain ("FreeCoins", screen);
 		Assert.Contains ("FreeCoins", type ("wait 60"));
+		// Restarting the pulse leaves one loop, which stops by name: the button rests at its pulse size.
+		Pulsate pulse = find<GameManager> ().freeCoins.GetComponent<Pulsate> ();
+		pulse.playAnimEndless ();
+		pulse.StopCoroutine ("endless");
+		Engine.Advance (1);
+		for (int i = 0; i < 4; i++, Engine.Advance (0.1f)) Assert.Equal (1.1f, pulse.transform.localScale.x, 3);
 	}
 
 	[Fact]
@@ -50,6 +57,14 @@ public class CoinTests : Player {
 		VideoWatcher watcher = new GameObject ("Watcher").AddComponent<VideoWatcher> ();
 		NotificationCenter.DefaultCenter.AddObserver (watcher, "OnVideoUpdated");
 		ads.startVideoChecking ();
+		Engine.Advance (2);
+		Assert.Equal (1, watcher.posts);
+		// Checking stopped while no video was ready posts nothing when one becomes ready.
+		Advertisement.initialized = false;
+		ads.startVideoChecking ();
+		Engine.Advance (2);
+		ads.stopVideoChecking ();
+		Advertisement.initialized = true;
 		Engine.Advance (2);
 		Assert.Equal (1, watcher.posts);
 	}

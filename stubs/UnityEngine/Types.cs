@@ -160,12 +160,13 @@ namespace UnityEngine {
 	}
 
 	/// <summary>A GET request; a coroutine that yields it goes on once the answer is in.</summary>
-	public class WWW {
+	public class WWW : IDisposable {
+		readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds (10) };
 		readonly System.Threading.Tasks.Task<string> request;
 		string mText, mError;
 
 		public WWW (string url) {
-			request = new HttpClient { Timeout = TimeSpan.FromSeconds (10) }.GetStringAsync (url);
+			request = client.GetStringAsync (url);
 		}
 
 		internal bool finish () {
@@ -180,6 +181,8 @@ namespace UnityEngine {
 		public string text => finish () ? mText : null;
 
 		public string error => finish () ? mError : null;
+
+		public void Dispose () => client.Dispose ();
 	}
 
 	public static class Application {
