@@ -533,7 +533,7 @@ public class GameManager : MonoBehaviour {
 		
 		loading.SetActive (false);
 		icon.GetComponent<Image> ().color = Color.white;
-		Sprite sp = Sprite.Create (txt as Texture2D, new Rect (0, 0, txt.width, txt.height), new Vector2 (.5f, .5f));
+		Sprite sp = Sprite.Create (txt, new Rect (0, 0, txt.width, txt.height), new Vector2 (.5f, .5f));
 		if (sp != null) {
 			icon.GetComponent<Image> ().sprite = sp;
 		} else {
@@ -772,7 +772,7 @@ public class GameManager : MonoBehaviour {
 	/// If the file or the level node is missing, word and bgColor keep their previous values.
 	/// </summary>
 	public void readXML() {
-		TextAsset textAsset = (TextAsset) Resources.Load<TextAsset>("XML/level"+generation);
+		TextAsset textAsset = Resources.Load<TextAsset>("XML/level"+generation);
 		if (textAsset != null) {
 			XmlDocument xmlDoc = new XmlDocument(); 
 			xmlDoc.LoadXml(textAsset.text);
