@@ -123,8 +123,7 @@ public class AdsManager : MonoBehaviour
     public int getWonInterval()
     {
         // Defaults of 3 here and 5 for wrong answers hold until a setter saves a value.
-        int interval = PlayerPrefs.GetInt("wonInterval", 3);
-        return interval;
+        return PlayerPrefs.GetInt("wonInterval", 3);
     }
 
     public void setWonInterval(int interval)
@@ -134,7 +133,6 @@ public class AdsManager : MonoBehaviour
     }
     public int getWrongAnswerInterval()
     {
-        int interval = PlayerPrefs.GetInt("wrongInterval", 5);
-        return interval;
+        return PlayerPrefs.GetInt("wrongInterval", 5);
     }
 }

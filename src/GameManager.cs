@@ -471,10 +471,8 @@ public class GameManager : MonoBehaviour {
 		hintsLine.SetActive (false);
 		setPokeState ("b");
 		
-		float moveTime = .3f;
 		float scaleTime = .4f;
 		float fadeTime = .3f;
-		float moveDist = 100f;
 		
 		wonAnim.SetActive (true);
 		wonAnim.transform.localScale = new Vector3(.1f, .1f, .1f);

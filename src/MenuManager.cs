@@ -45,19 +45,18 @@ public class MenuManager : MonoBehaviour {
         float scaleTime = 0.25f;
 
         float canvasW = canvas.GetComponent<RectTransform>().sizeDelta.x;
-        float canvasH = canvas.GetComponent<RectTransform>().sizeDelta.y;
 
         float logoStartPos = logo.GetComponent<RectTransform>().localPosition.y;
-        float playStartPos = playButton.GetComponent<RectTransform>().localPosition.y;
 
 		soundButton.transform.localScale = new Vector3 (0, 0, 0);
 
 		rateButton.transform.localScale = new Vector3 (0, 0, 0);
 
 		// The logo starts from its mirrored y position and the play button starts one canvas width
-		// off to the left. The tweens then move them back to the positions saved above.
+		// off to the left. The tweens then move the logo back to the position saved above and the
+		// play button to x 0.
 		logo.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (0, -logo.GetComponent<RectTransform> ().anchoredPosition.y);
-		playButton.transform.localPosition = new Vector2(-canvas.GetComponent<RectTransform>().sizeDelta.x, playButton.transform.localPosition.y);
+		playButton.transform.localPosition = new Vector2(-canvasW, playButton.transform.localPosition.y);
 
         LeanTween.moveLocal(logo, new Vector2(0, logoStartPos), logoAnim).setEase(LeanTweenType.easeOutBack);
 
